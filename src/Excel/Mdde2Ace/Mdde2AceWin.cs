@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace Mdde2Ace {
+	public partial class Mdde2AceWin : Form {
+		public Mdde2AceWin() {
+			InitializeComponent();
+		}
+	}
+}
