@@ -5,5 +5,9 @@ namespace Mdde2Ace {
 		public Mdde2AceWin() {
 			InitializeComponent();
 		}
+		[System.STAThread]
+		static void Main() {
+			Application.Run( new Mdde2AceWin() );
+		}
 	}
 }
