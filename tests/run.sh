@@ -1,9 +1,10 @@
 #!/usr/bin/env bash
 cd "$(dirname "$0")/.." && dotnet build src/Mdde2Ace && dotnet build src/Excel/Mdde2Ace || exit 1
-T=$(mktemp -d); cp tests/data/* $T; touch $T/a.txt; p=0; f=0
+T=$(mktemp -d); cp tests/data/* $T; touch $T/a.txt $T/c.xlsx; p=0; f=0
 x() { mono src/Mdde2Ace/bin/Debug/net48/Mdde2Ace.exe "$@" >$T/o 2>&1; }
 t() { if grep -qF "$2" ${3:-$T/o}; then p=$((p+1)); else f=$((f+1)); echo "FAIL: $1"; fi; }
 x $T/a.txt; t ext "Invaild file extension"
+x $T/c.xlsx; t bad "cannot be zero"
 x $T/m2k.xlsx; t m2k "file contains M2k DDE"
 x $T/trade1.xlsm; t rtd "file contains Trade1 RTD"; t macro "file contains Macros"
 x -do $T/m2k.xlsx; unzip -p $T/m2k-ToAce.xlsx xl/worksheets/sheet1.xml >$T/s

@@ -5,7 +5,7 @@ using System.IO;
 namespace Aoc {
 public static class Logger {
 	public enum RenameType { Sec }
-	public static SourceLevels ScreenVerbosity = SourceLevels.Information, FileVerbosity = SourceLevels.Information;
+	public static SourceLevels ScreenVerbosity = SourceLevels.Information, FileVerbosity;
 	public static string LogFileName;
 	static StreamWriter file;
 	public static void Init( RenameType rename, string dir, string prefix, bool append ) {

@@ -8,7 +8,6 @@ using NPOI.SS.UserModel;
 
 namespace Solvelin.Ace.Excel {
 public class AceXlsConvertor : IAceExcelConvertor {
-	// by ExcelFileType, in rising order; DDE references read as App|
 	static string[] Kinds = { null, @"\bRTD\(\s*""Trade1", @"\bTrade1\|", @"\bM2K\|" };
 	public string CheckFile( string fileName, out ExcelFileProps props ) {
 		props = new ExcelFileProps();

@@ -40,6 +40,10 @@ static void Main(string[] args) {
 	}
 	ExcelFileProps props;
 	string err = excelApp.CheckFile( fileName, out props);
+	if( err != null && check ) {
+		Console.WriteLine( err );
+		return;
+	}
 	Console.WriteLine("The file {0}contains M2k DDE expersion!", props.Type == ExcelFileType.MegamaDDE ? "" : "does not ");
 	Console.WriteLine("The file {0}contains Trade1 DDE expersion!", props.Type == ExcelFileType.Trade1DDE ? "" : "does not ");
 	Console.WriteLine("The file {0}contains Trade1 RTD expersion!", props.Type == ExcelFileType.Trade1RTD ? "" : "does not ");
