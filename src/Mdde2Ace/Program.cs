@@ -57,9 +57,8 @@ static void Main(string[] args) {
 	SourceLevels level = SourceLevels.Information;
 	if(Args.bopt("-debug"))
 		level = SourceLevels.Verbose;
-	SourceLevels verbose = level;
-	Logger.ScreenVerbosity = verbose; 
-	Logger.FileVerbosity = verbose;
+	Logger.ScreenVerbosity = level; 
+	Logger.FileVerbosity = level;
 	String dir = Path.GetDirectoryName( outputFileName );
 	string prefix = Path.GetFileNameWithoutExtension( outputFileName );
 	Logger.Init( Logger.RenameType.Sec, dir, prefix, false );
