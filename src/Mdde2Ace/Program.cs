@@ -9,7 +9,7 @@ using Solvelin.Ace.Excel;
 
 namespace Mdde2Ace  {
 internal class Program {
-static string Usage = String.Format(@"Usage: [options] src_file_name (xlsx,xlsm) 
+static string Usage = @"Usage: [options] src_file_name (xlsx,xlsm) 
 Check and convert Excel file with old Megama dde and formulas to Ace formulas 
 If no options specified, perform a simple check for old megama dde and formulas 
 Options:
@@ -18,7 +18,7 @@ Options:
  -sheet [Name]: do only the given sheet name. 
  -cell [cell reference]: do only the given cell reference eg B3.
  -debug: show debug logs messages 
-");
+";
 static void Main(string[] args) {
 	Args.ProcessOptions( args, "-?; -do ; -out :s; -debug; -sheet :s ; -cell :s; ");
 	if( Args.bopt("-?") || Args.List.Count != 1 ) {
