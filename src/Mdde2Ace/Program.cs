@@ -33,13 +33,13 @@ static void Main(string[] args) {
 	bool check = !Args.bopt("-do");
 	if(check)
 		Console.WriteLine("Start check excel file {0} for M2k experssions.", fileName);
-	IAceExcelConvertor excelApp = Create(fileName);
-	if( excelApp == null ) {
+	IAceExcelConvertor convertor = Create(fileName);
+	if( convertor == null ) {
 		Console.WriteLine("Invaild file extension: must be xlsx, xlsm or xls(-check only) : {0}", fileName);
 		return;
 	}
 	ExcelFileProps props;
-	string err = excelApp.CheckFile( fileName, out props);
+	string err = convertor.CheckFile( fileName, out props);
 	if( err != null && check ) {
 		Console.WriteLine( err );
 		return;
@@ -73,7 +73,7 @@ static void Main(string[] args) {
 	string cellRef = null;
 	if(Args.bopt("-cell"))
 		cellRef = Args.Opt["-cell"];
-	err = excelApp.ConvertToAce( fileName, outputFileName, shName, cellRef);
+	err = convertor.ConvertToAce( fileName, outputFileName, shName, cellRef);
 	if(err != null)
 		Logger.WriteError( "Failed to convert file: {0}", err);
 	else Logger.WriteInfo( "Finish successfully. output file {0}.", outputFileName); 
@@ -81,16 +81,16 @@ static void Main(string[] args) {
 
 public static IAceExcelConvertor Create( string fileName ) {
 	string ext = Path.GetExtension(fileName);
-	IAceExcelConvertor el = null; 
+	IAceExcelConvertor convertor = null; 
 	if( string.Compare( ext, ".xls", true) == 0){
-		el = new AceXlsConvertor();
+		convertor = new AceXlsConvertor();
 	} else if( Regex.IsMatch( ext,@"\.xls[xm]$", RegexOptions.IgnoreCase)) {
-		el = new AceXlsXConvertor();
+		convertor = new AceXlsXConvertor();
 	} else { 
 		Logger.WriteError( "file extenstion not supported" );
 		return null;
 	}
-	return el;
+	return convertor;
 }
 
 }
